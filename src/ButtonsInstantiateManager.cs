@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ButtonsInstantiateManager : MonoBehaviour
+{
+
+    public InstantiateButtons[] AllPanels;
+    public ShowSpecificationOfArmyMan specification;
+    public GameObject Locked;
+    List<GameObject> Objs;
+    List<int> indices;
+    ClassContainer Container;
+    int b, c;
+
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        Container = this.GetComponent<ClassContainer>();
+
+        for (int k = 0; k < AllPanels.Length; k++)
+        {
+            // InitiateObjects appends to the panel's index list, so indices[m] lines up with
+            // Objs[m] only if index starts empty.
+            Objs = AllPanels[k].InitiateObjects();
+
+            indices = AllPanels[k].index;
+
+            print(indices.Count + "   " + Objs.Count);
+
+            for (int m = 0; m < Objs.Count; m++)
+            {
+                // Non-epic buttons look up the save entry through the meta index recorded for that
+                // button.
+                if(AllPanels[k].type != CharacterTypes.Epic)
+                {
+                    b = SaveData.Instance.CharacterIDs[indices[m]].CharacterID;
+                    c = SaveData.Instance.CharacterIDs[indices[m]].UpgradeID;
+
+                    Objs[m].GetComponent<ShowImageOnButtons>().picture = GameMeta.GetMetaList()[b].Icon;
+                    Objs[m].GetComponent<ShowImageOnButtons>().characterId = b;
+                    Objs[m].GetComponent<ShowImageOnButtons>().UpgradeId = c;
+                    Objs[m].GetComponent<ShowImageOnButtons>().specification = specification;
+                }
+
+                else{
+                    // Epic buttons use position m in EpicCharacters, so that list needs at least
+                    // as many entries as epic buttons.
+                    b = SaveData.Instance.EpicCharacters[m].CharacterID;
+                    
+                    Objs[m].GetComponent<ShowImageOnButtons>().picture = GameMeta.GetMetaList()[b].Icon;
+                    Objs[m].GetComponent<ShowImageOnButtons>().characterId = b;
+                    Objs[m].GetComponent<ShowImageOnButtons>().UpgradeId = 0;
+
+                    // Epic buttons also record their position and the Locked object.
+                    Objs[m].GetComponent<ShowImageOnButtons>().x = m;
+                    
+                    Objs[m].GetComponent<ShowImageOnButtons>().specification = specification;
+
+                    Objs[m].GetComponent<ShowImageOnButtons>().Locked = Locked;
+                }
+            }
+        }
+    }
+}
