@@ -18,6 +18,7 @@ public class ButtonsInstantiateManager : MonoBehaviour
     void Start()
     {
         Container = this.GetComponent<ClassContainer>();
+        Container.SetListener();
 
         for (int k = 0; k < AllPanels.Length; k++)
         {

@@ -171,11 +171,11 @@ public class CameraMovement : MonoBehaviour
 
     public void CameraShake()
     {
-
+        shaketrue = true;
     }
 
     public void CameraShakeMelee()
     {
-
+        shaketrueMelee = true;
     }
 }

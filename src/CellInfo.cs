@@ -30,4 +30,9 @@ public class CellInfo : MonoBehaviour
     {
         return SpawnObj;
     }
+
+    void OnMouseDown()
+    {
+        NPCSpawner.Instance.Spawn(this);
+    }
 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Random = UnityEngine.Random;
 using PathologicalGames;
-using ConsoliTools;
 
 public enum NPCTeams
 {
@@ -21,6 +20,9 @@ public enum NPCTypes
     AirWithStaticFire,
     AirWithContinueFire,
     Exotic,
+    Melee = Normal,
+    Ranged = Rangered,
+    Ships,
 }
 [RequireComponent(typeof(BoxCollider))]
 [RequireComponent(typeof(AudioSource))]
@@ -732,6 +734,7 @@ public class NPCBehaviour : MonoBehaviour
                         if (AttackTime >= AttackDelay)
                         {
                             AttackTime = 0;
+                            NPC_Weapon.Target = TargetAI_T;
                             NPC_Weapon.FireWeapon();
                             if (Clip != null)
                             {
@@ -1049,11 +1052,9 @@ public class NPCBehaviour : MonoBehaviour
         }
         if (NPC_BehaviourType.LandingPoint != null)
         {
-            // These differences are signed, so any landing point to the left of or behind the unit
-            // on x and z also counts as reached.
-            if ((NPC_BehaviourType.LandingPoint.position.x - Self.position.x) < 0.2F)
+            if (Mathf.Abs(NPC_BehaviourType.LandingPoint.position.x - Self.position.x) < 0.2F)
             {
-                if ((NPC_BehaviourType.LandingPoint.position.z - Self.position.z) < 0.2F)
+                if (Mathf.Abs(NPC_BehaviourType.LandingPoint.position.z - Self.position.z) < 0.2F)
                 {
                     NPC_State.ChangeNPCState(NPCStates.FlyDown);
                 }

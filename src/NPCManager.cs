@@ -162,6 +162,8 @@ public class NPCManager : MonoBehaviour
                 LevelManager.Instance.InstantiateLevel();
             }
         }
+        else
+            Invoke("StartBattleForMainMenu", 0.5f);
 
     }
     
@@ -468,8 +470,8 @@ public class NPCManager : MonoBehaviour
             if (TeamACount == 0 || TeamBCount == 0)
             {
                 GameManager.Instance.Prefab_to_Instantiate = null;
-                GameManager.Instance.TaskComplete();
                 SaveData.Instance.Gems = SaveData.Instance.Gems + 10;
+                GameManager.Instance.TaskComplete();
                 ActivateActionCam(trans.transform);
                 StartCoroutine(FadeActive(BattleCompleted, 1f));
 

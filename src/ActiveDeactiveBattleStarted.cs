@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ActiveDeactiveBattleStarted : MonoBehaviour
+{
+    public GameObject BattlePanel;
+
+    public void HideBattlePanel(bool Hide)
+    {
+        BattlePanel.SetActive(!Hide);
+    }
+}

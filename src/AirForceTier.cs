@@ -1,0 +1,5 @@
+public enum AirForceTier
+{
+    PatrolingAttack,
+    StayInAir
+}

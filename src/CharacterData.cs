@@ -1,0 +1,6 @@
+[System.Serializable]
+public class CharacterData
+{
+    public int CharacterID;
+    public int UpgradeID;
+}

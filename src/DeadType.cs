@@ -1,0 +1,7 @@
+public enum DeadType
+{
+    ByAnimation,
+    ByRagdoll,
+    ByReplacingObject,
+    ByThrowingChild
+}

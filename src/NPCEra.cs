@@ -1,0 +1,6 @@
+public enum NPCEra
+{
+    Normal,
+    Giant,
+    Kamikaze
+}

@@ -1,0 +1,12 @@
+public enum NPCStates
+{
+    Idle,
+    Search,
+    Chase,
+    Strafe,
+    Attack,
+    Dead,
+    Retreat,
+    FlyUp,
+    FlyDown
+}

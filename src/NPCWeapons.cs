@@ -1,0 +1,6 @@
+public enum NPCWeapons
+{
+    MELEE,
+    PROJECTILE,
+    SEQUENCIAL
+}

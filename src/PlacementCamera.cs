@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlacementCamera : MonoBehaviour
+{
+    public CanvasGroup Group;
+}

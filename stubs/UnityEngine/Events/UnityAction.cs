@@ -1,0 +1,6 @@
+// Stand-in for Unity's UnityAction delegates (plain).
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+}
