@@ -11,10 +11,16 @@ public class AttributesSetter : MonoBehaviour
 
     void Start()
     {
-        NPCBehaviour npc = GetComponent<NPCBehaviour>();
-        npc.Team = Team;
-        npc.CharacterId = characterID;
-        npc.UpgradeId = upgradeID;
-        npc.Rend.material.color = color;
+        if (!AlreadyPlaced)
+        {
+            return;
+        }
+        foreach (NPCBehaviour npc in GetComponentsInChildren<NPCBehaviour>())
+        {
+            npc.Team = Team;
+            npc.CharacterId = characterID;
+            npc.UpgradeId = upgradeID;
+            npc.Rend.material.color = color;
+        }
     }
 }
