@@ -29,7 +29,7 @@ public static class Ui
         return label;
     }
 
-    public static Button Button(string name, Transform parent, string text, UnityAction action)
+    public static Button Btn(string name, Transform parent, string text, UnityAction action)
     {
         GameObject go = Rect(name, parent);
         go.AddComponent<Image>();

@@ -462,6 +462,7 @@ public class NPCStateManager : MonoBehaviour
         Destroy(Weapon);
         Destroy(behaviourType, 2f);
         Destroy(npcevent);
+        isStarted = false;
 
         StopAllCoroutines();
         Destroy(StateManager, 2);

@@ -157,8 +157,8 @@ public class NPCWeapon : MonoBehaviour
 
     public void FireMeleeWeapon()
     {
-        // Compares the GameObject name exactly. The camera shakes 0.5 s later.
-        if (name == "Giant")
+        // The camera shakes 0.5 s later.
+        if (NPC_Main.GetBehaviouType().Era == NPCEra.Giant)
         {
             Invoke("ShakeCamera", 0.5f);
         }
