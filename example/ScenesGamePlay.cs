@@ -43,8 +43,8 @@ public static class ScenesGamePlay
         manager.FightGameplay.clip = Assets.Fight;
 
         GameObject army = ScenesCommon.Army(canvas);
-        manager.Play = Ui.Btn("Play", canvas, "Play", manager.StartBattle).gameObject;
-        Ui.Btn("Team", canvas, "Switch team", spawner.SwitchTeam);
+        manager.Play = Ui.Btn("Play", army.transform, "Play", manager.StartBattle).gameObject;
+        Ui.Btn("Team", army.transform, "Switch team", spawner.SwitchTeam);
         Ui.Btn("MoveOut", canvas, "Hide army", manager.MoveOut);
         Ui.Btn("MoveIn", canvas, "Show army", manager.MoveIn);
         manager.Reference = canvas.gameObject.AddComponent<ActiveDeactiveBattleStarted>();
@@ -94,6 +94,8 @@ public static class ScenesGamePlay
         manager.CamMove.yMaxLimit = 40f;
         manager.CamMove.zMinLimit = -30f;
         manager.CamMove.zMaxLimit = 50f;
+        manager.CamMove.shakeDuration = 1f;
+        manager.CamMove.shakeDurationMelee = 1f;
         manager.camm = new GameObject("ActionCam");
         ActionCamera action = Ui.Add<ActionCamera>("Camera", manager.camm.transform);
         action.MainCameraObj = view;

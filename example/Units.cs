@@ -19,13 +19,16 @@ public static class Units
 
         NPCBehaviour tank = Unit("Tank", NPCTypes.Cars, NPCWeapons.PROJECTILE, DeadType.ByThrowingChild, new Vector3(3f, 2.5f, 4f), 250f, 30f, 4f, 625f, 12f);
         Throw(tank, "Turret", new Vector3(0f, 2.5f, 0f));
-        tank.GetComponent<NPCBehaviourType>().RetreatPointOffset = 6f;
+        tank.GetComponent<NPCBehaviourType>().RetreatPointOffset = 12f;
         tank.GetComponent<NPCBehaviourType>().retreatCoolDown = 4f;
         tank.GetComponent<NavMeshAgent>().stoppingDistance = 6f;
         Assets.AddCharacter(tank.gameObject, CharacterTypes.Normal);
 
-        NPCBehaviour ship = Unit("Carrier", NPCTypes.Ships, NPCWeapons.PROJECTILE, DeadType.ByRagdoll, new Vector3(4f, 3f, 8f), 400f, 20f, 2f, 2500f, 15f);
-        Assets.AddCharacter(ship.gameObject, CharacterTypes.Normal);
+        GameObject carrier = new GameObject("Carrier");
+        carrier.AddComponent<AttributesSetter>();
+        NPCBehaviour ship = Unit("Ship", NPCTypes.Ships, NPCWeapons.PROJECTILE, DeadType.ByAnimation, new Vector3(4f, 3f, 8f), 400f, 20f, 2f, 2500f, 15f);
+        ship.transform.SetParent(carrier.transform, false);
+        Assets.AddCharacter(carrier, CharacterTypes.Normal);
         NPCBehaviour plane = Unit("Plane", NPCTypes.AirWithContinueFire, NPCWeapons.SEQUENCIAL, DeadType.ByAnimation, new Vector3(2f, 1f, 2f), 80f, 6f, 9f, 100f, 1f);
         plane.StrafeRange = 400f;
         Throw(plane, "Wing", new Vector3(1f, 0.5f, 0f));
@@ -38,7 +41,8 @@ public static class Units
         pad.isTrigger = true;
         pad.size = new Vector3(3f, 3f, 3f);
         PlaneParking park = deck.AddComponent<PlaneParking>();
-        plane.transform.SetParent(deck.transform, false);
+        plane.transform.SetParent(carrier.transform, false);
+        plane.transform.localPosition = deck.transform.localPosition;
         air.LandingPoint = deck.transform;
         park.PlaneToPark = plane.transform;
         park.PlaneToParkBehaviour = plane;

@@ -177,6 +177,7 @@ public class GSF_MainMenu : MonoBehaviour
         GSF_SaveLoad.DeleteProgress();
         SaveData.Instance = new SaveData();
         GSF_SaveLoad.LoadProgress();
+        UpdateGemsMainMenu();
     }
 
     public void MoreFunBtn()

@@ -746,7 +746,7 @@ public class NPCBehaviour : MonoBehaviour
                             // and it throws if this block has not run.
                             if (NPC_BehaviourType.RetreatPoint == null)
                             {
-                                Vector3 RetreatPointLocation = new Vector3(Self.localPosition.x, Self.localPosition.y, Self.localPosition.z + NPC_BehaviourType.RetreatPointOffset);
+                                Vector3 RetreatPointLocation = new Vector3(0, 0, NPC_BehaviourType.RetreatPointOffset);
                                 NPC_BehaviourType.RetreatPoint = Instantiate(NPCManager.Instance.offsetPoint, Self).transform;
                                 NPC_BehaviourType.RetreatPoint.localPosition = RetreatPointLocation;
                             }
@@ -989,7 +989,7 @@ public class NPCBehaviour : MonoBehaviour
         NPC_BehaviourType.cooldown += 0.1F;
         if (NPC_BehaviourType.RetreatPoint == null)
         {
-            Vector3 RetreatPointLocation = new Vector3(Self.localPosition.x, Self.localPosition.y, Self.localPosition.z + NPC_BehaviourType.RetreatPointOffset);
+            Vector3 RetreatPointLocation = new Vector3(0, 0, NPC_BehaviourType.RetreatPointOffset);
             NPC_BehaviourType.RetreatPoint = Instantiate(NPCManager.Instance.offsetPoint, Self).transform;
             NPC_BehaviourType.RetreatPoint.localPosition = RetreatPointLocation;
             // Unparenting fixes the point in the world, so the unit moves toward it instead of
@@ -1072,7 +1072,7 @@ public class NPCBehaviour : MonoBehaviour
         {
             // Same as RetreatForward but offset toward -Z, and movement starts with the first flag
             // off.
-            Vector3 RetreatPointLocation = new Vector3(Self.localPosition.x, Self.localPosition.y, Self.localPosition.z - NPC_BehaviourType.RetreatPointOffset);
+            Vector3 RetreatPointLocation = new Vector3(0, 0, -NPC_BehaviourType.RetreatPointOffset);
             NPC_BehaviourType.RetreatPoint = Instantiate(NPCManager.Instance.offsetPoint, Self).transform;
             NPC_BehaviourType.RetreatPoint.localPosition = RetreatPointLocation;
             NPC_BehaviourType.RetreatPoint.parent = null;

@@ -9,7 +9,7 @@ public class ShowSpecificationOfArmyMan : MonoBehaviour
     public void ShowSpecification(int characterId, int upgradeId)
     {
         GameMetaData Meta = GameMeta.GetMetaList()[characterId];
-        NPCBehaviour NPC = Meta.Prefab.GetComponent<NPCBehaviour>();
+        NPCBehaviour NPC = Meta.Prefab.GetComponentInChildren<NPCBehaviour>();
         Picture.sprite = Meta.Icon;
         Specification.text = Meta.Prefab.name + " Lv" + upgradeId + " HP " + NPC.Health + " DMG " + NPC.Damage;
         GameManager.Instance.MetaOfPlayer = Meta;

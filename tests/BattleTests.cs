@@ -10,7 +10,7 @@ public class BattleTests
         Game.Sandbox();
         Game.Place(0, "GridA", 5);
         Game.Place(0, "GridB", 5);
-        Game.Do("click Canvas/Play");
+        Game.Do("click Canvas/Army/Play");
         Assert.True(GameManager.Instance.BattleStarted);
 
         Assert.True(Game.WaitFor(() => Game.Find("Canvas/Won") != null, 60f));

@@ -46,7 +46,7 @@ public static class Game
         {
             if ((GameMeta.GetMetaList()[i].CharacterType == CharacterTypes.Epic) == epic) index++;
         }
-        if ((grid == "GridB") != (NPCSpawner.Instance.Placing == NPCTeams.TeamB)) Do("click Canvas/Team");
+        if ((grid == "GridB") != (NPCSpawner.Instance.Placing == NPCTeams.TeamB)) Do("click Canvas/Army/Team");
         Do(epic ? "click Canvas/Army/Tabs/Epic" : "click Canvas/Army/Tabs/Normal",
             "click Canvas/Army/" + (epic ? "EpicUnits" : "NormalUnits") + "/#" + index,
             "tap " + grid + " " + cell);
