@@ -7,8 +7,6 @@ public static class LeanTween
 
     public static LTDescr scale(RectTransform rectTrans, Vector3 to, float time) { return Add(rectTrans, LTDescr.Kind.Scale, to, time); }
 
-    public static LTDescr scale(GameObject gameObject, Vector3 to, float time) { return Add(gameObject.transform, LTDescr.Kind.Scale, to, time); }
-
     public static LTDescr move(GameObject gameObject, Vector3 to, float time) { return Add(gameObject.transform, LTDescr.Kind.Move, to, time); }
 
     private static LTDescr Add(Transform target, LTDescr.Kind kind, Vector3 to, float time)

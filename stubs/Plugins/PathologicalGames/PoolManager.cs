@@ -21,12 +21,6 @@ namespace PathologicalGames
                 }
             }
 
-            public bool ContainsKey(string name)
-            {
-                SpawnPool pool;
-                return m_Pools.TryGetValue(name, out pool) && pool != null;
-            }
-
             internal void Add(SpawnPool pool) { m_Pools[pool.poolName] = pool; }
 
             internal void Remove(SpawnPool pool)

@@ -12,8 +12,6 @@ namespace UnityEngine.Events
         private List<UnityAction> Calls { get { return m_Calls ?? (m_Calls = new List<UnityAction>()); } }
 
         public void AddListener(UnityAction call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { Calls.Remove(call); }
-        public void RemoveAllListeners() { Calls.Clear(); }
 
         public void Invoke()
         {

@@ -13,6 +13,6 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_Interactable = true;
 
         public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+        public bool interactable { get { return m_Interactable; } }
     }
 }
