@@ -309,7 +309,9 @@ public class BattleJobTests
     [Fact]
     public void SandboxNamesTheWinnerOrDrawAndPaysTenGems()
     {
-        Assert.Equal("我方队伍胜利", SandboxDuel(7, 0));
+        Assert.Equal("我方队伍胜利", SandboxDuel(7, 6));
+        Assert.Equal(10, SaveData.Instance.Gems);
+        Game.Start(Game.SaveDir);
         Assert.Equal(10, SaveData.Instance.Gems);
         Assert.Equal("敌方队伍胜利", SandboxDuel(0, 7));
         Assert.Equal("平局", SandboxDuel(5, 5));
@@ -369,14 +371,15 @@ public class BattleJobTests
     {
         Game.Start();
         Game.Sandbox();
-        Game.Place(7, "GridA", 1);
-        Game.Place(4, "GridB", 13);
-        NPCBehaviour ship = Unit(NPCTeams.TeamB, "Ship");
-        NPCBehaviour plane = Unit(NPCTeams.TeamB, "Plane");
+        Game.Place(4, "GridA", 0);
+        Game.Place(7, "GridB", 15);
+        NPCBehaviour ship = Unit(NPCTeams.TeamA, "Ship");
+        NPCBehaviour plane = Unit(NPCTeams.TeamA, "Plane");
         NPCStateManager state = plane.GetStateMachine();
         float delay = ship.GetComponentInChildren<PlaneParking>().DelayBetweenNextFly;
         Game.Do("click Canvas/Army/Play");
         Assert.True(Game.WaitFor(() => state.State == NPCStates.FlyDown, 20f));
+        Assert.True(Flat(plane.transform.position, plane.GetBehaviouType().LandingPoint.position) < 0.3f);
         float landed = Time.time;
         Assert.True(Game.WaitFor(() => state.State != NPCStates.FlyDown, delay + 1f));
         Assert.True(Time.time - landed <= delay + 0.1f);
@@ -386,7 +389,7 @@ public class BattleJobTests
         Assert.True(ship == null);
         Assert.Equal(AirForceTier.StayInAir, plane.GetBehaviouType().Tier);
         Assert.True(plane.Rend.enabled);
-        Assert.Contains(plane, Game.Units(NPCTeams.TeamB));
+        Assert.Contains(plane, Game.Units(NPCTeams.TeamA));
         Assert.Empty(Host.Errors);
     }
 

@@ -78,7 +78,9 @@ public class MenuTests
         SaveData.Instance.CharacterIDs[1].UpgradeID = 2;
         GameManager.Instance.CurrentLevel = 2;
         GSF_SaveLoad.SaveProgress();
+        GSF_MainMenu.Instance.UpdateGemsMainMenu();
         Game.Do("click " + Buttons + "Reset");
+        Assert.Equal("0", Text(Buttons + "Gems/Count"));
         Assert.Equal(0, SaveData.Instance.Gems);
         Assert.Equal(0, SaveData.Instance.CharacterIDs[1].UpgradeID);
         Assert.Equal(1, GameManager.Instance.CurrentLevel);
