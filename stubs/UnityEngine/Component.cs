@@ -36,29 +36,14 @@ namespace UnityEngine
             return go.GetComponent(type);
         }
 
-        public T[] GetComponents<T>()
-        {
-            return go.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return go.GetComponentInChildren<T>();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return go.GetComponentInChildren<T>(includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return go.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return go.GetComponentsInChildren<T>(includeInactive);
         }
 
         public void GetComponentsInChildren<T>(List<T> results)
@@ -69,11 +54,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return go.GetComponentInParent<T>();
-        }
-
-        public bool CompareTag(string value)
-        {
-            return go.CompareTag(value);
         }
 
         public void SendMessage(string methodName)

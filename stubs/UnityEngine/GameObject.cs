@@ -67,11 +67,6 @@ namespace UnityEngine
             if (was != activeInHierarchy) Host.ActiveChanged(this, !was);
         }
 
-        public bool CompareTag(string value)
-        {
-            return tag == value;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -107,16 +102,6 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in components)
-            {
-                if (c is T t) list.Add(t);
-            }
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -129,15 +114,11 @@ namespace UnityEngine
             return list.Count > 0 ? list[0] : default(T);
         }
 
+
         public T[] GetComponentsInChildren<T>()
         {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
             List<T> list = new List<T>();
-            Collect(list, includeInactive);
+            Collect(list, false);
             return list.ToArray();
         }
 

@@ -6,16 +6,13 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float deltaTime { get; internal set; }
         public static float time { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float seconds)
         {
             frameCount++;
-            unscaledDeltaTime = seconds;
             unscaledTime += seconds;
             deltaTime = seconds * timeScale;
             time += deltaTime;
@@ -24,7 +21,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             timeScale = 1f;
-            deltaTime = time = unscaledDeltaTime = unscaledTime = 0f;
+            deltaTime = time = unscaledTime = 0f;
             frameCount = 0;
         }
     }

@@ -15,11 +15,6 @@ namespace UnityEngine.AI
             get { return current; }
         }
 
-        public Vector3 destination
-        {
-            get { return target; }
-        }
-
         public bool SetDestination(Vector3 position)
         {
             if (!isActiveAndEnabled) return false;
