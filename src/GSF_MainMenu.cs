@@ -73,8 +73,7 @@ public class GSF_MainMenu : MonoBehaviour
 
     private void Update()
     {
-        // GetKey fires on every frame the key is held, not just once per press.
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             WFSDKMgr.Instance.androidinitExit();
         }
@@ -240,7 +239,7 @@ public class GSF_MainMenu : MonoBehaviour
             Transform helpObj = canvasObj.transform.Find("MainMenu/Buttons/Help/Text");
             if (helpObj)
             {
-                helpObj.gameObject.GetComponent<Text>().text = "开始";
+                helpObj.gameObject.GetComponent<Text>().text = "帮助";
             }
 
             Transform ResetObj = canvasObj.transform.Find("MainMenu/Buttons/Reset/Text");
@@ -259,7 +258,7 @@ public class GSF_MainMenu : MonoBehaviour
             Transform ShopObj = canvasObj.transform.Find("MainMenu/Buttons/Shop/Text");
             if (ShopObj)
             {
-                ShopObj.gameObject.GetComponent<Text>().text = "沙盒";
+                ShopObj.gameObject.GetComponent<Text>().text = "商店";
             }
 
             Transform RateUs = canvasObj.transform.Find("MainMenu/Buttons/Buttons Grid/RateUs");
@@ -305,7 +304,7 @@ public class GSF_MainMenu : MonoBehaviour
                 }
                 else
                 {
-                    titleObj.gameObject.SetActive(true);
+                    addGoldObj.gameObject.SetActive(true);
                 }
 
                 var addGoldBt = addGoldObj.GetComponent<Button>();

@@ -97,9 +97,7 @@ public class LevelManager : MonoBehaviour
             float OffY = 0;
 
 
-            // The column loop bound uses CellOffset but steps by CellOffsetZ, so the column count
-            // is ceil(Columns*CellOffset/CellOffsetZ); a CellOffsetZ of zero or less never ends.
-            while (PosZ < (Columns * CellOffset))
+            while (PosZ < (Columns * CellOffsetZ))
             {
                 GameObject ToCreateCell = Instantiate(Cell, Vector3.zero, ParentObj.transform.rotation);
                 ToCreateCell.tag = ParentObj.tag;

@@ -164,7 +164,7 @@ public class NPCBehaviour : MonoBehaviour
             scale /= 6.4f;
             ScaleNew = new Vector3(scale, 1, scale);
         }
-        // The handle is kept so Dead can stop the shooting loop.
+        // The handle is kept so Dead and DeadAir can stop the shooting loop.
         shootingRoutine = StartCoroutine(StartShooting());
     }
     //SWAPING MESHES
@@ -1329,6 +1329,10 @@ public class NPCBehaviour : MonoBehaviour
         if (TargetAI_B)
         {
             TargetAI_B.RemoveAttacker(this);
+        }
+        if (shootingRoutine != null)
+        {
+            StopCoroutine(shootingRoutine);
         }
         // Air units always throw ChildThrowing, so it must be set on every unit that can die
         // through this path.

@@ -529,7 +529,7 @@ public class NPCManager : MonoBehaviour
             float OffY = 0;
 
 
-            while (PosZ < (Columns * CellOffset))
+            while (PosZ < (Columns * CellOffsetZ))
             {
                 GameObject ToCreateCell = Instantiate(Cell, Vector3.zero, ParentObj.transform.rotation);
                 ToCreateCell.tag = ParentObj.tag;

@@ -391,6 +391,22 @@ public class BattleJobTests
         Assert.True(plane.Rend.enabled);
         Assert.Contains(plane, Game.Units(NPCTeams.TeamA));
         Assert.Empty(Host.Errors);
+
+        Game.Start();
+        Game.Sandbox();
+        Game.Place(4, "GridA", 0);
+        Game.Place(0, "GridB", 15);
+        plane = Unit(NPCTeams.TeamA, "Plane");
+        plane.MinDelay = plane.MaxDelay = 0f;
+        Game.Do("wait 2", "click Canvas/Army/Play");
+        Assert.True(Game.WaitFor(() => plane.TargetAI_T != null, 5f));
+        Func<int> shots = () => Pooled("Bullet(Clone)").Count(b => b.GetComponent<NPCProjectileBullet>().BulletDamage == plane.Damage);
+        int fired = shots();
+        Assert.True(fired > 0);
+        plane.ReceiveDamage(plane.Health);
+        Host.Frame();
+        Assert.True(plane == null);
+        Assert.Equal(fired, shots());
     }
 
     [Fact]

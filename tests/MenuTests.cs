@@ -59,6 +59,10 @@ public class MenuTests
         Assert.False(GSF_MainMenu.Instance.HelpScreen.activeSelf);
         Assert.False(GSF_MainMenu.Instance.ExitDialogue.activeSelf);
         Assert.Equal("15", Text(Buttons + "Gems/Count"));
+        GameObject shop = Game.Find(Buttons + "Shop");
+        shop.SetActive(false);
+        GSF_MainMenu.Instance.DealMainMenu();
+        Assert.True(shop.activeSelf);
 
         Game.Do("key Escape");
         Assert.True(Host.QuitRequested);

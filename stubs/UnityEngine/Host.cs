@@ -41,6 +41,7 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static readonly HashSet<long> overlaps = new HashSet<long>();
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> heldBefore = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> nextHeld = new HashSet<KeyCode>();
         static List<Component> loaded;
         static string pendingScene;
@@ -118,6 +119,8 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            heldBefore.Clear();
+            heldBefore.UnionWith(held);
             held.Clear();
             held.UnionWith(nextHeld);
             nextHeld.Clear();

@@ -1,11 +1,11 @@
-// Stand-in for UnityEngine.Input (plain: keys the host holds for a frame).
+// Stand-in for UnityEngine.Input (plain: keys the host holds, down on the first frame they are held).
 namespace UnityEngine
 {
     public static class Input
     {
-        public static bool GetKey(KeyCode key)
+        public static bool GetKeyDown(KeyCode key)
         {
-            return Host.held.Contains(key);
+            return Host.held.Contains(key) && !Host.heldBefore.Contains(key);
         }
     }
 
