@@ -11,7 +11,7 @@ public class ButtonsInstantiateManager : MonoBehaviour
     List<GameObject> Objs;
     List<int> indices;
     ClassContainer Container;
-    int b, c;
+    int characterId, upgradeId;
 
 
     // Start is called before the first frame update
@@ -36,22 +36,22 @@ public class ButtonsInstantiateManager : MonoBehaviour
                 // button.
                 if(AllPanels[k].type != CharacterTypes.Epic)
                 {
-                    b = SaveData.Instance.CharacterIDs[indices[m]].CharacterID;
-                    c = SaveData.Instance.CharacterIDs[indices[m]].UpgradeID;
+                    characterId = SaveData.Instance.CharacterIDs[indices[m]].CharacterID;
+                    upgradeId = SaveData.Instance.CharacterIDs[indices[m]].UpgradeID;
 
-                    Objs[m].GetComponent<ShowImageOnButtons>().picture = GameMeta.GetMetaList()[b].Icon;
-                    Objs[m].GetComponent<ShowImageOnButtons>().characterId = b;
-                    Objs[m].GetComponent<ShowImageOnButtons>().UpgradeId = c;
+                    Objs[m].GetComponent<ShowImageOnButtons>().picture = GameMeta.GetMetaList()[characterId].Icon;
+                    Objs[m].GetComponent<ShowImageOnButtons>().characterId = characterId;
+                    Objs[m].GetComponent<ShowImageOnButtons>().UpgradeId = upgradeId;
                     Objs[m].GetComponent<ShowImageOnButtons>().specification = specification;
                 }
 
                 else{
                     // Epic buttons use position m in EpicCharacters, so that list needs at least
                     // as many entries as epic buttons.
-                    b = SaveData.Instance.EpicCharacters[m].CharacterID;
+                    characterId = SaveData.Instance.EpicCharacters[m].CharacterID;
                     
-                    Objs[m].GetComponent<ShowImageOnButtons>().picture = GameMeta.GetMetaList()[b].Icon;
-                    Objs[m].GetComponent<ShowImageOnButtons>().characterId = b;
+                    Objs[m].GetComponent<ShowImageOnButtons>().picture = GameMeta.GetMetaList()[characterId].Icon;
+                    Objs[m].GetComponent<ShowImageOnButtons>().characterId = characterId;
                     Objs[m].GetComponent<ShowImageOnButtons>().UpgradeId = 0;
 
                     // Epic buttons also record their position and the Locked object.

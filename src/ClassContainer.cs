@@ -13,10 +13,10 @@ public class ClassContainer : MonoBehaviour
 		for (int i = 0; i < ClassButtons.Count; i++)
 		{
 			// Button i is tied to save entry i, so ClassButtons must not outnumber CharacterIDs.
-			int a = SaveData.Instance.CharacterIDs[i].CharacterID;
-			int b = SaveData.Instance.CharacterIDs[i].UpgradeID;
-			// a and b are loop-local copies, so each listener keeps its own IDs.
-			ClassButtons[i].onClick.AddListener(() => specification.ShowSpecification(a, b));
+			int characterId = SaveData.Instance.CharacterIDs[i].CharacterID;
+			int upgradeId = SaveData.Instance.CharacterIDs[i].UpgradeID;
+			// characterId and upgradeId are loop-local copies, so each listener keeps its own IDs.
+			ClassButtons[i].onClick.AddListener(() => specification.ShowSpecification(characterId, upgradeId));
 		}
 	}
 }

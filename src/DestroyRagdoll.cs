@@ -14,7 +14,7 @@ public class DestroyRagdoll : MonoBehaviour
         coll = new List<Collider>();
         // Colliders are disabled after DestroyTime and the ConstantForce removed after
         // DestroyTimeForForce; with the defaults, the force goes first.
-        StartCoroutine(RemoveForce(DestroyTime));
+        StartCoroutine(DisableColliders(DestroyTime));
         StartCoroutine(RemoveForceOnObject(DestroyTimeForForce));
         // Collected after the coroutines start, but before their first wait ends, so the list is
         // filled in time.
@@ -26,7 +26,7 @@ public class DestroyRagdoll : MonoBehaviour
         yield return new WaitForSeconds(time);
         Destroy(force);
     }
-    IEnumerator RemoveForce(float time)
+    IEnumerator DisableColliders(float time)
     {
         yield return new WaitForSeconds(time);
         for (int i = 0; i < coll.Count; i++)

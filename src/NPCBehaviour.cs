@@ -1159,9 +1159,9 @@ public class NPCBehaviour : MonoBehaviour
         NPC_Mover.StartMovement(TargetAI_T, true, false, false);
         NPC_State.PauseResumeStateMachine(true);
         Destroy(GetComponent<Rigidbody>());
-        tmp = true;
+        changedAfterDelay = true;
     }
-    private bool tmp = false;
+    private bool changedAfterDelay = false;
     public bool DontShoot = false;
     public void ReceiveDamageDragon(float DamageAmount)
     {
