@@ -78,10 +78,9 @@ public class LevelManager : MonoBehaviour
     public void LookAtCustom(float LookSpeed,Transform target,Transform Self)
     {
         var OriginalRotation = Quaternion.LookRotation(target.position - Self.position);
-        float yAngle = 0;
         // With LookSpeed 100 the lerp factor is deltaTime*100, about 1.67 at 60 fps, which
         // Mathf.Lerp clamps to 1, so the unit snaps to the target's yaw in one call.
-        yAngle = Mathf.Lerp(Self.rotation.eulerAngles.y, OriginalRotation.eulerAngles.y, Time.deltaTime * LookSpeed);
+        float yAngle = Mathf.Lerp(Self.rotation.eulerAngles.y, OriginalRotation.eulerAngles.y, Time.deltaTime * LookSpeed);
         Self.rotation = Quaternion.Euler(new Vector3(Self.rotation.eulerAngles.x, yAngle, Self.rotation.eulerAngles.z));
     }
 

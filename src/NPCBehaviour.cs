@@ -622,10 +622,9 @@ public class NPCBehaviour : MonoBehaviour
     private float LookAtTarget()
     {
         Quaternion NewRotation = Quaternion.LookRotation(TargetAI_T.position - (Self.position));
-        float T;
         // With lookAtSpeed 200 and a 60 fps frame, the factor is about 3.3, and Lerp clamps it to
         // 1, so the turn snaps in one frame.
-        T = Mathf.Lerp(Self.rotation.eulerAngles.y, NewRotation.eulerAngles.y, Time.deltaTime * lookAtSpeed);
+        float T = Mathf.Lerp(Self.rotation.eulerAngles.y, NewRotation.eulerAngles.y, Time.deltaTime * lookAtSpeed);
         Self.rotation = Quaternion.Euler(new Vector3(Self.rotation.eulerAngles.x, T, Self.rotation.eulerAngles.z));
         Vector3 TargetDir = (TargetAI_T.position - Self.position).normalized;
         // The dot product of unit vectors is the cosine of the angle, from -1 to 1; AttackerAngle
@@ -690,8 +689,7 @@ public class NPCBehaviour : MonoBehaviour
                             {
                                 // The volume is set on the source itself, so it also changes any
                                 // other sound playing on this AudioSource.
-                                float T = Random.Range(0.3F, 0.8F);
-                                Source.volume = T;
+                                Source.volume = Random.Range(0.3F, 0.8F);
                                 Source.PlayOneShot(Clip);
                             }
                         }
@@ -965,8 +963,7 @@ public class NPCBehaviour : MonoBehaviour
     /// </summary>
     public void FilterKamikaze()
     {
-        NPCEra T = NPC_BehaviourType.Era;
-        switch (T)
+        switch (NPC_BehaviourType.Era)
         {
             case NPCEra.Kamikaze:
                 NPC_State.ChangeNPCState(NPCStates.Dead);
@@ -1345,8 +1342,7 @@ public class NPCBehaviour : MonoBehaviour
         }
         if (NPC_BehaviourType.Particle != null)
         {
-            Transform ExplosionPartcleReserved =
-                PoolManager.Pools["Projectiles"].Spawn(NPC_BehaviourType.Particle, transform.position, Quaternion.identity);
+            PoolManager.Pools["Projectiles"].Spawn(NPC_BehaviourType.Particle, transform.position, Quaternion.identity);
         }
         NPCManager.Instance.RemoveFromNPCList(Team, this, Self);
         NPCManager.Instance.EndBattle(this);
@@ -1474,10 +1470,9 @@ public class NPCBehaviour : MonoBehaviour
     public void LookAtCustom(float LookSpeed, Transform target)
     {
         Quaternion NewRotation = Quaternion.LookRotation(target.position - (Self.position));
-        float T;
         // With LookSpeed 5 at 60 fps, each frame covers about 8% of the remaining yaw, which gives
         // an eased turn; Euler wrap applies as in LookAtTarget.
-        T = Mathf.Lerp(Self.rotation.eulerAngles.y, NewRotation.eulerAngles.y, Time.deltaTime * LookSpeed);
+        float T = Mathf.Lerp(Self.rotation.eulerAngles.y, NewRotation.eulerAngles.y, Time.deltaTime * LookSpeed);
         Self.rotation = Quaternion.Euler(new Vector3(Self.rotation.eulerAngles.x, T, Self.rotation.eulerAngles.z));
     }
     //ATTACKER ASSIGNING AND REMOVING

@@ -296,7 +296,7 @@ public class NPCManager : MonoBehaviour
 
                     if (debug)
                     {
-                        print((TargetAI != null ? (true).ToString() + " " + dist + " Dsqr " + BestTarget + " Closet distance " + this.GetAttackersCount(TargetAI) + " Attacker count " + k + " cycle " + Attacker_NPC.GetInstanceID() : (false).ToString()));
+                        print((TargetAI != null ? "True " + dist + " Dsqr " + BestTarget + " Closet distance " + this.GetAttackersCount(TargetAI) + " Attacker count " + k + " cycle " + Attacker_NPC.GetInstanceID() : "False"));
                     }
                     // Strict less-than keeps the earliest target in the list when two are equally
                     // close. AssignAttacker can run several times in one search, once per closer
@@ -333,8 +333,7 @@ public class NPCManager : MonoBehaviour
     {
         // Range with int bounds excludes the upper bound, so any clip index is valid; an empty
         // MeleeClips array throws.
-        int temp = UnityEngine.Random.Range(0, this.MeleeClips.Length);
-        return this.MeleeClips[temp];
+        return this.MeleeClips[UnityEngine.Random.Range(0, this.MeleeClips.Length)];
     }
 
     public void StartBattle()

@@ -17,6 +17,5 @@ public class NPCMaterial : MonoBehaviour
     public void Init()
     {
         NPC_Main = GetComponentInParent<NPCBehaviour>();
-        SkinnedMeshRenderer TempRenderer = GetComponent<SkinnedMeshRenderer>();
     }
 }
